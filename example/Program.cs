@@ -218,6 +218,12 @@ public static class Program
             screen.AppendLine("    " + string.Concat(Enumerable.Range(0, board.m_Width).Select(c => c.ToString().PadRight(3))));
             screen.AppendLine("score " + game.m_ScoreText.text + "  target " + game.m_TargetText.text + "  hints "
                 + game.TotalHintText.text + "  time " + Scenes.TimeText.text);
+            BackGroundTile[] tiles = UnityEngine.Object.FindObjectsOfType<BackGroundTile>();
+            if (tiles.Length > 0)
+            {
+                screen.AppendLine("breakable tiles at " + string.Join(", ", tiles.Select(t => t.transform.position.x + " " + t.transform.position.y
+                    + " (" + t.hitPoints + " hit points, alpha " + t.GetComponent<SpriteRenderer>().color.a + ")")));
+            }
             GameObject hint = board.GetComponent<HintManager>().currentHint;
             if (hint != null)
             {

@@ -77,12 +77,9 @@ public static class Scenes
         Set(timer, "m_TimeLeft", 120f, "m_TimerText", TimeText, "m_FailPanel", Panel("level failed"), "m_GameController", game);
         new GameObject("LevelController") { tag = "LC" }.AddComponent<LevelController>();
         Set(Panel("goal").AddComponent<GoalPanel>(), "LevelScreen", Panel("level screen"));
-        foreach (string tag in new[] { "NoMatch", "Reload", "LevelComplete" })
-        {
-            Panel(tag).tag = tag;
-        }
-        Panels[Panels.Count - 3].transform.localScale = new Vector3(0, 0, 0);
-        Panels[Panels.Count - 2].transform.localScale = new Vector3(0, 0, 0);
+        Panel("NoMatch", "NoMatch", 0);
+        Panel("Reload", "Reload", 0);
+        Panel("LevelComplete", "LevelComplete");
         Background();
     }
 
@@ -143,9 +140,10 @@ public static class Scenes
         return label;
     }
 
-    static GameObject Panel(string name)
+    static GameObject Panel(string name, string tag = "Untagged", float scale = 1)
     {
-        GameObject panel = new GameObject(name);
+        GameObject panel = new GameObject(name) { tag = tag };
+        panel.transform.localScale = new Vector3(scale, scale, scale);
         Panels.Add(panel);
         return panel;
     }
