@@ -94,6 +94,11 @@ public class AdManager : MonoBehaviour
     {
         string adUnitId = m_interstialid;
 
+        // The one shown before is released before its replacement is made.
+        if (interstitial != null)
+        {
+            interstitial.Destroy();
+        }
         interstitial = new InterstitialAd(adUnitId);
         AdRequest request = new AdRequest.Builder().Build();
         interstitial.LoadAd(request);

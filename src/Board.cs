@@ -336,7 +336,7 @@ public class Board : MonoBehaviour
     /// </summary>
     private void CheckToMakeBombs()
     {
-        // Runs once per matched cell while the list is still full. The isColorBomb and
+        // Runs once per cell while the list is still full. The isColorBomb and
         // isAdjacentBomb checks keep a piece from being converted twice.
         if (findMatches.currentmatches.Count > 3)
         {
@@ -428,11 +428,11 @@ public class Board : MonoBehaviour
     /// </summary>
     private void DestroyMatchesAt(int column, int row)
     {
+        // Before the match test, so a piece just turned into a bomb here is kept.
+        if (findMatches.currentmatches.Count >= 4)
+            CheckToMakeBombs();
         if (_AllDots[column, row].GetComponent<DotsController>()._IsMatch)
         {
-            if (findMatches.currentmatches.Count >= 4)
-                CheckToMakeBombs();
-
             if (findMatches.currentmatches.Count >= 5)
             {
                 MusicController.Instance.ThreeAndFourMatch();
@@ -694,6 +694,12 @@ public class Board : MonoBehaviour
         {
             StartCoroutine(ShuffleBoard());
         }
+        // Input opens only once the shuffle has left a move, so it never rewrites the grid under a
+        // swap.
+        while (FindDeadlock() == false)
+        {
+            yield return null;
+        }
 
         System.GC.Collect();
         currentsate = GameState.move;
@@ -797,9 +803,14 @@ public class Board : MonoBehaviour
 
     /// <summary>
     /// A trial swap: the pieces are swapped back on both paths, so the grid is unchanged on return.
+    /// As with a player's swap, a piece does not move into an empty or blank cell.
     /// </summary>
     public bool SwitchAndCheckPieces(int column, int row, Vector2 direction)
     {
+        if (_AllDots[column + (int)direction.x, row + (int)direction.y] == null)
+        {
+            return false;
+        }
         SwitchPieces(column, row, direction);
 
         if (CheckMatches())

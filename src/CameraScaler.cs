@@ -43,9 +43,8 @@ public class CameraScaler : MonoBehaviour {
         transform.position = tempPosition;
         if (board.m_Width >= board.m_Height)
         {
-            // m_Width / 2 is integer division. Width 9 gives 4, plus padding 2, plus 2 * (1 /
-            // 0.625) = 3.2, so 9.2 with the defaults.
-            Camera.main.orthographicSize = (board.m_Width) / 2 + padding + (2*(YOffset / aspectRatio));
+            // Width 9 gives 4.5, plus padding 2, plus 2 * (1 / 0.625) = 3.2, so 9.7 with the defaults.
+            Camera.main.orthographicSize = (board.m_Width) / 2f + padding + (2*(YOffset / aspectRatio));
             Camera.main.transform.position = new Vector3(transform.position.x, transform.position.y + 1f, cameraOffset);
         }
         else

@@ -20,6 +20,7 @@ public class DotsController : MonoBehaviour
     private Board board;
     public GameObject OtherDot;
     Vector2 FirstTouchPosition;
+    bool isTouched;
     Vector2 FinalTouchPosition;
     Vector2 Temposition;
     public float swipeResist = 1f;
@@ -62,7 +63,7 @@ public class DotsController : MonoBehaviour
 
     /// <summary>
     /// Any touch clears a showing hint. The start position is recorded only while the board accepts
-    /// moves.
+    /// moves, and a release counts only after such a press.
     /// </summary>
     private void OnMouseDown() //Listens to player touch on the file
     {
@@ -70,6 +71,7 @@ public class DotsController : MonoBehaviour
         {
             hintmanager.DestroyHint();
         }
+        isTouched = board.currentsate == GameState.move;
         if (board.currentsate == GameState.move)
         {
             FirstTouchPosition = Camera.main.ScreenToWorldPoint(Input.mousePosition); //stores the position in fist touch position
@@ -77,7 +79,7 @@ public class DotsController : MonoBehaviour
     }
     private void OnMouseUp()
     { 
-        if (board.currentsate == GameState.move)
+        if (board.currentsate == GameState.move && isTouched)
         {
             FinalTouchPosition = Camera.main.ScreenToWorldPoint(Input.mousePosition); //Stores the position in final position //also calls calculate angle function
             CalculateAngle();

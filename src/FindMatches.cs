@@ -333,11 +333,13 @@ public class FindMatches : MonoBehaviour
             if (board._AllDots[Column, i] != null)
             {
                 DotsController dotsController = board._AllDots[Column, i].GetComponent<DotsController>();
-                // A row bomb inside a cleared column also fires, so its row gets marked too.
-                if (dotsController.isRowBomb)
+                // A row bomb inside a cleared column also fires, so its row gets marked too. It is
+                // marked first and fires only once, so crossing bombs do not call each other forever.
+                bool marked = dotsController._IsMatch;
+                dotsController._IsMatch = true;
+                if (dotsController.isRowBomb && !marked)
                     dots.Union(GetRowPieces(i)).ToList();
                 dots.Add(board._AllDots[Column, i]);
-                dotsController._IsMatch = true;
             }
             }
             catch (System.Exception)
@@ -358,11 +360,12 @@ public class FindMatches : MonoBehaviour
                 if (board._AllDots[i, Row] != null)
                 {
                     DotsController dotsController = board._AllDots[i, Row].GetComponent<DotsController>();
-                    // A column bomb inside a cleared row also fires in the same way.
-                    if (dotsController.isColumnBomb)
+                    // A column bomb inside a cleared row also fires in the same way, once.
+                    bool marked = dotsController._IsMatch;
+                    dotsController._IsMatch = true;
+                    if (dotsController.isColumnBomb && !marked)
                         dots.Union(GetColumnPieces(i)).ToList();
                     dots.Add(board._AllDots[i, Row]);
-                    dotsController._IsMatch = true;
                 }
         }
             catch (System.Exception)

@@ -99,8 +99,13 @@ public class GameController : MonoBehaviour
     public void ResumeClick()
     {
         MusicController.Instance.Buttonclick();
-        m_TimerController.StopTimer(false);
         m_PausePanel.SetActive(false);
+        // Once the level has failed or reached its target, the timer and the pieces stay stopped.
+        if (isLevelFail || count > 0)
+        {
+            return;
+        }
+        m_TimerController.StopTimer(false);
         EnableAllDots();
 
     }

@@ -68,6 +68,13 @@ public class GameTests
         Assert.False(Play.Shows("Reload"));
         Assert.True(HasMove(Play.Board));
         AssertFilled(Play.Board);
+
+        // A refill that leaves no move keeps input closed until the shuffle has left one.
+        Play.Start();
+        Play.Paint("0 3 O", "1 4 O", "1 5 O");
+        Random.InitState(1);
+        Program.Run("swipe 0 3 right");
+        Assert.True(HasMove(Play.Board) && Play.Board.currentsate == GameState.move);
     }
 
     [Fact]
@@ -105,6 +112,7 @@ public class GameTests
     [Theory]
     [InlineData("swipe 3 3 left", "G-", "2 1 G", "2 2 G", "2 4 G", "3 3 G")]
     [InlineData("swipe 3 3 down", "D|", "1 2 D", "2 2 D", "4 2 D", "3 3 D")]
+    [InlineData("swipe 1 3 down", "D|", "2 2 D", "3 2 D", "4 2 D", "1 3 D")]
     [InlineData("swipe 3 3 down", "C*", "1 2 D", "2 2 D", "4 2 D", "5 2 D", "3 3 D")]
     [InlineData("swipe 3 2 left", "G+", "0 2 G", "1 2 G", "2 3 G", "2 4 G", "3 2 G")]
     public void FourInALineFiveOrAnLLeaveARowColumnColourOrAdjacentBomb(string swipe, string bomb, params string[] cells)
@@ -118,11 +126,15 @@ public class GameTests
     [InlineData("MakeRowBomb", 0, 2, 6, 2)]
     [InlineData("MakeColumnBomb", 3, 0, 3, 8)]
     [InlineData("MakeAdjecntBomb", 2, 1, 4, 3)]
-    public void ABombInALineClearsItsRowColumnOrSquare(string make, int left, int bottom, int right, int top)
+    [InlineData("MakeRowBomb", 0, 2, 6, 2, "MakeColumnBomb 5 2", "MakeRowBomb 5 6", "MakeColumnBomb 3 6")]
+    public void ABombInALineClearsItsRowColumnOrSquare(string make, int left, int bottom, int right, int top, params string[] crossing)
     {
         Play.Start();
         Play.Paint("2 2 D", "3 2 D", "4 3 D");
-        typeof(DotsController).GetMethod(make).Invoke(Play.At(3, 2).GetComponent<DotsController>(), null);
+        foreach (string[] bomb in crossing.Append(make + " 3 2").Select(b => b.Split(' ')))
+        {
+            typeof(DotsController).GetMethod(bomb[0]).Invoke(Play.At(int.Parse(bomb[1]), int.Parse(bomb[2])).GetComponent<DotsController>(), null);
+        }
         GameObject[,] grid = (GameObject[,])Play.Board._AllDots.Clone();
         (grid[4, 2], grid[4, 3]) = (grid[4, 3], grid[4, 2]);
         Program.Run("swipe 4 3 down");
@@ -175,6 +187,10 @@ public class GameTests
         Assert.Contains("hints 2×", Program.Run("hint"));
         Program.Run("tap 3 3");
         Assert.True(hint == null);
+        // A swap into a blank corner is no move.
+        Play.Paint("5 8 I");
+        Program.Run("hint");
+        Assert.True(Play.Board.GetComponent<HintManager>().currentHint == null);
     }
 
     [Fact]
@@ -224,6 +240,8 @@ public class GameTests
         Assert.Single(Host.Output, "ad: InterstitialAd interstitial-unit shown");
         Assert.Equal("ad: InterstitialAd interstitial-unit loaded", Host.Output.Last(line => line.StartsWith("ad:")));
         string time = Play.Time;
+        Program.Run("esc");
+        Program.Run("resume");
         Play.Paint("2 1 D", "2 2 D", "3 3 D");
         Play.Game.UpdateScore();
         Program.Run("wait 3");

@@ -85,6 +85,11 @@ namespace GoogleMobileAds.Api
             }
             m_Loaded = false;
         }
+
+        public void Destroy()
+        {
+            m_Loaded = false;
+        }
     }
 
     public class RewardBasedVideoAd : InterstitialAd
