@@ -25,7 +25,7 @@ public class CameraScaler : MonoBehaviour {
         {
             if (board != null)
             {
-                      RepositionCamera(((float)board.m_Width - 1), ((float)board.m_Height - 1));
+                      RepositionCamera(board.m_Width - 1, board.m_Height - 1);
             }
         }
         catch (System.Exception ex)
