@@ -33,7 +33,7 @@ public class HintManager : MonoBehaviour
         }
     }
 
-   List<GameObject> FindAllMatches()
+   List<GameObject> FindMovableDots()
     {
         List<GameObject> movableDots = new List<GameObject>();
         for(int i=0;i<board.m_Width;i++)
@@ -75,8 +75,7 @@ public class HintManager : MonoBehaviour
     }
     GameObject PickOneRandomly()
     {
-        List<GameObject> possibleDots = new List<GameObject>();
-        possibleDots=FindAllMatches();
+        List<GameObject> possibleDots = FindMovableDots();
         if(possibleDots.Count>0)
         {
             // Random.Range with integer bounds excludes the maximum, so the index is always valid.
