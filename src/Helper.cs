@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class Helper 
 {
-    const string HIGH_SCORE_KEY = "HIGH_SCORE";
+    const string SCORE_KEY = "HIGH_SCORE";
     const string COINS_KEY = "COINS";
     const string SOUND_KEY = "SOUND";
     
@@ -14,18 +14,18 @@ public class Helper
     public static int GetScore()
     {
        // A fresh install reads 0.
-       return PlayerPrefs.GetInt(HIGH_SCORE_KEY, 0);
+       return PlayerPrefs.GetInt(SCORE_KEY, 0);
     }
 
     public static void AddScore(int hs)
     {
         int score = GetScore();
         score += hs;
-        PlayerPrefs.SetInt(HIGH_SCORE_KEY, score);
+        PlayerPrefs.SetInt(SCORE_KEY, score);
     }
     public static void ResetScore()
     {
-        PlayerPrefs.SetInt(HIGH_SCORE_KEY, 0);
+        PlayerPrefs.SetInt(SCORE_KEY, 0);
     }
 
     public static bool isSoundOn()
@@ -59,7 +59,7 @@ public class Helper
 
     public static int GetLevelNumber()
     {
-        return PlayerPrefs.GetInt("LN", 0); ;
+        return PlayerPrefs.GetInt("LN", 0);
     }
 
     public static void SetButtonNumber(int number)
@@ -77,7 +77,7 @@ public class Helper
 
     public static int GetButtonNumber()
     {
-        return PlayerPrefs.GetInt("BN", 1); ;
+        return PlayerPrefs.GetInt("BN", 1);
     }
 
  
@@ -106,7 +106,7 @@ public class Helper
 
     public static int GetHighScore()
     {
-        // "HS" is a separate key from HIGH_SCORE_KEY, so the two scores are stored independently.
+        // "HS" is a separate key from SCORE_KEY, so the two scores are stored independently.
         return PlayerPrefs.GetInt("HS", 0);
     }
     public static void SetHighScore(int hs)
