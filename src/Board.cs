@@ -159,9 +159,9 @@ public class Board : MonoBehaviour
                     
                     
                     Vector2 tempPostion = new Vector2(i, j + offset);
-                    Vector2 tempPostionnnn = new Vector2(i, j);
+                    Vector2 tilePosition = new Vector2(i, j);
 
-                    GameObject backgrondTile = Instantiate(m_TilePrefab, tempPostionnnn, Quaternion.identity);
+                    GameObject backgrondTile = Instantiate(m_TilePrefab, tilePosition, Quaternion.identity);
                     backgrondTile.transform.parent = this.transform;
                     backgrondTile.name = "( " + i + ", " + j + " )";
                     int dotToUse = UnityEngine.Random.Range(0, m_Dots.Length);
@@ -280,20 +280,19 @@ public class Board : MonoBehaviour
     private int ColumnOrRow()
     {
 
-        // The same list, not a copy.
-        List<GameObject> matchCopy = findMatches.currentmatches;
-        for (int k = 0; k < matchCopy.Count; k++)
+        List<GameObject> matches = findMatches.currentmatches;
+        for (int k = 0; k < matches.Count; k++)
         {
-            DotsController dot = matchCopy[k].GetComponent<DotsController>();
+            DotsController dot = matches[k].GetComponent<DotsController>();
             int column = dot.Column;
             int row = dot.Row;
 
             int countColumn = 0;
             int countRow = 0;
 
-            for (int j = 0; j < matchCopy.Count; j++)
+            for (int j = 0; j < matches.Count; j++)
             {
-                DotsController nextDot = matchCopy[j].GetComponent<DotsController>();
+                DotsController nextDot = matches[j].GetComponent<DotsController>();
                 if (nextDot == dot)
                 {
                     continue;
@@ -870,14 +869,14 @@ public class Board : MonoBehaviour
     {
 
         // Shows the NoMatch object for 1 s, then Reload for 1 s, then hides both.
-        GameObject go = GameObject.FindWithTag("NoMatch");
-        go.transform.localScale = new Vector2(1, 1);
+        GameObject noMatch = GameObject.FindWithTag("NoMatch");
+        noMatch.transform.localScale = new Vector2(1, 1);
         yield return new WaitForSeconds(1f);
-        GameObject goes = GameObject.FindGameObjectWithTag("Reload");
-        go.transform.localScale = new Vector2(0f, 0f);
-        goes.transform.localScale = new Vector2(1, 1);
+        GameObject reload = GameObject.FindGameObjectWithTag("Reload");
+        noMatch.transform.localScale = new Vector2(0f, 0f);
+        reload.transform.localScale = new Vector2(1, 1);
         yield return new WaitForSeconds(1f);
-        goes.transform.localScale = new Vector2(0, 0);
+        reload.transform.localScale = new Vector2(0, 0);
 
         yield return new WaitForSeconds(.2f);
 
