@@ -463,8 +463,8 @@ public class DotsController : MonoBehaviour
         if (arrow != null)
         {
 
-            GameObject temprowBomb = Instantiate(arrow, transform.position, Quaternion.identity);
-            temprowBomb.transform.parent = this.transform;
+            GameObject tempadjacentBomb = Instantiate(arrow, transform.position, Quaternion.identity);
+            tempadjacentBomb.transform.parent = this.transform;
             this.gameObject.GetComponent<SpriteRenderer>().color = new Color(0f, 0f, 0f, 0f);
         }
         }
